@@ -17,6 +17,20 @@ namespace ImageQualityWindow
             System.Threading.Tasks.TaskScheduler.UnobservedTaskException += TaskScheduler_UnobservedTaskException;
         }
 
+        private void App_Startup(object sender, StartupEventArgs e)
+        {
+            if (e.Args.Length > 0)
+            {
+                Frame.CustomCommon.CommonApplication.ConstValue.isLCTStartImage = true;
+                if (e.Args[0] == "-demo")
+                    Frame.CustomCommon.CommonApplication.ConstValue.IsDemoTest = true;
+                else
+                    Frame.CustomCommon.CommonApplication.ConstValue.DeviceName = e.Args[0];
+            }
+            ImageQualityWindow.MainWindow.ReadConfigFile();
+            new ImageQualityWindow.MainWindow().Show();
+        }
+
         private void TaskScheduler_UnobservedTaskException(object sender, System.Threading.Tasks.UnobservedTaskExceptionEventArgs e)
         {
             MsgInfo msg = new MsgInfo();

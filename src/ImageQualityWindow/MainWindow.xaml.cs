@@ -296,6 +296,7 @@ namespace ImageQualityWindow
             this.Dispatcher.Invoke(new Func<Task>(async () =>
             {
                 textblock = deviceName.ActualWidth;
+                textblockWidth = new System.Windows.Media.FormattedText(deviceName.Text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new System.Windows.Media.Typeface(deviceName.FontFamily, deviceName.FontStyle, deviceName.FontWeight, deviceName.FontStretch), deviceName.FontSize, deviceName.Foreground, System.Windows.Media.VisualTreeHelper.GetDpi(deviceName).PixelsPerDip).Width;
                 if (textblockWidth > textblock - 10 && deviceName.Text != "")
                 {
                     var text = deviceName.Text.Substring(0, 1);
@@ -680,6 +681,7 @@ namespace ImageQualityWindow
         private void deviceName_Click(object sender, RoutedEventArgs e)
         {
             flag = false;
+            Nova.DeviceManager.DeviceManagerWindow.Instance.Show();
         }
 
         private void btnSava2_Click(object sender, RoutedEventArgs e)

@@ -1,0 +1,7 @@
+namespace Common.ImageQuality.Enum
+{
+    public enum CollectStatus
+    {
+        Normal
+    }
+}
