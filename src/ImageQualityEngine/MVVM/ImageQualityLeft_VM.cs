@@ -51,6 +51,7 @@ namespace ImageQualityEngine.MVVM
             if (imageEngineCollectInfo != null)
             {
                 right.ReturnResurt(new ColorGamutCollect(), imageEngineCollectInfo, "");
+                SelectCollectModel.IsComplete = imageEngineCollectInfo.ColorGamutInfo != null && imageEngineCollectInfo.FineGrayInfo != null;
                 if (imageEngineCollectInfo.LEDBrightInfo != null)
                 {
                     right.ReturnResurt(new BrightnessCollect(), imageEngineCollectInfo.LEDBrightInfo, "");
