@@ -481,6 +481,11 @@ namespace ImageQualityWindow
                         ((ImageQualityRight_VM)((ImageQualityLeft_VM)left).SelectCollectModel.UserControl.DataContext).InitHisCollect();
                         NovaMessageBox.Show(LangStrResource.ModeBase.GetLangStrEx("导入成功", "Burn_ImportSuccess"), NovaMessageBoxImage.Information);
                     }
+                    else
+                    {
+                        Nova.Base.SplashToWPF.Splasher.Close();
+                        NovaMessageBox.Show(LangStrResource.ModeBase.GetLangStrEx("画质文件错误,导入失败", "img_quiltyFileErrorImportFailed"), NovaMessageBoxImage.Information);
+                    }
                 }
             }
             catch (Exception ex)

@@ -69,6 +69,10 @@ namespace ImageQualityEngine.MVVM
             }
             if ((SelectCollectModel?.UserControl.DataContext as ImageQualityRight_VM)?.SelectColourGamut?.Value is ColorGamut target)
             {
+                if (imageEngineCollectInfo.ColorGamutInfo == null)
+                {
+                    imageEngineCollectInfo.ColorGamutInfo = new LEDColorGamutInfo();
+                }
                 imageEngineCollectInfo.ColorGamutInfo.TargetColorGamnut = target;
             }
             return true;
