@@ -48,10 +48,10 @@ namespace ImageQualityWindow
     public partial class MainWindow : Window
     {
         private MainWindowVM vm = new MainWindowVM();
-        bool flag = true;
+        bool useLctDevice = true;
         System.Timers.Timer RunningTimer = new Timer();
         public double textblockWidth = 0;
-        public double textblock = 0;
+        public double textblockActualWidth = 0;
 
         public MainWindow()
         {
@@ -118,7 +118,7 @@ namespace ImageQualityWindow
                         try
                         {
                             int timeout = 0;
-                            while (timeout < 30 && flag)
+                            while (timeout < 30 && useLctDevice)
                             {
                                 if (LCTMarsServerProxy.Instance.Equipments.Exists(r => r.PortName.Equals(Frame.CustomCommon.CommonApplication.ConstValue.DeviceName)))
                                 {
@@ -283,7 +283,7 @@ namespace ImageQualityWindow
                 NormalSingleton<SelectedEquipmentManager>.Instance.LastSelectConnectionDevice = Frame.CustomCommon.CommonApplication.ConstValue.DeviceName;
                 DeviceManagerWindowViewModel.Instance.OnAfterRefreshOrLoad();
                 DeviceManagerWindowViewModel.Instance.ConfirmSelectionsCommand.Execute(null);
-                if (flag)
+                if (useLctDevice)
                 {
                     ConstValue.Instance.ControlName = Frame.CustomCommon.CommonApplication.ConstValue.DeviceName;
                     deviceName.Text = Frame.CustomCommon.CommonApplication.ConstValue.DeviceName;
@@ -295,9 +295,9 @@ namespace ImageQualityWindow
         {
             this.Dispatcher.Invoke(new Func<Task>(async () =>
             {
-                textblock = deviceName.ActualWidth;
+                textblockActualWidth = deviceName.ActualWidth;
                 textblockWidth = new System.Windows.Media.FormattedText(deviceName.Text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new System.Windows.Media.Typeface(deviceName.FontFamily, deviceName.FontStyle, deviceName.FontWeight, deviceName.FontStretch), deviceName.FontSize, deviceName.Foreground, System.Windows.Media.VisualTreeHelper.GetDpi(deviceName).PixelsPerDip).Width;
-                if (textblockWidth > textblock - 10 && deviceName.Text != "")
+                if (textblockWidth > textblockActualWidth - 10 && deviceName.Text != "")
                 {
                     var text = deviceName.Text.Substring(0, 1);
                     deviceName.Text = deviceName.Text.Remove(0, 1);
@@ -309,12 +309,12 @@ namespace ImageQualityWindow
                         RunningTimer.Start();
                     }
                 }
-                if (vm.state)
+                if (vm.deviceChanged)
                 {
                     RunningTimer.Stop();
                     await Task.Delay(1000);
                     deviceName.Text = ConstValue.Instance.ControlName;
-                    vm.state = false;
+                    vm.deviceChanged = false;
                     RunningTimer.Start();
                 }
             })
@@ -685,7 +685,7 @@ namespace ImageQualityWindow
 
         private void deviceName_Click(object sender, RoutedEventArgs e)
         {
-            flag = false;
+            useLctDevice = false;
             Nova.DeviceManager.DeviceManagerWindow.Instance.Show();
         }
 

@@ -13,7 +13,7 @@ namespace ImageQualityWindow.MVVM
     public class MainWindowVM
     {
         public ImageEngineCollectInfo imageEngineCollectInfo;
-        public bool state;
+        public bool deviceChanged;
 
         public List<KeyAndValue> CollectHzItems { get; } = new[] { 24, 25, 30, 50, 59.94, 60, 100, 120, 144, 240 }
             .Select((hz, i) => new KeyAndValue() { Key = i, Value = hz, DispalyName = hz + "Hz" })
@@ -24,7 +24,7 @@ namespace ImageQualityWindow.MVVM
             DeviceManagerWindowViewModel.Instance.DeviceChangeEvent += () =>
             {
                 ConstValue.Instance.ControlName = NormalSingleton<SelectedEquipmentManager>.Instance.LastSelectConnectionDevice;
-                state = true;
+                deviceChanged = true;
                 Splasher.Close();
             };
         }
