@@ -5,7 +5,7 @@ namespace Common.ImageQuality
 {
     public static class ImageQualityValueHelper
     {
-        public static bool ImageLuminanceIllegal(ImageEngineCollectInfo info)
+        public static bool ImageLuminanceLegal(ImageEngineCollectInfo info)
         {
             ColorGamut[] gamuts = new[] { info.ColorGamutInfo?.LEDColorGamnut, info.ColorGamutInfo?.TargetColorGamnut };
             bool gamutsLegal = gamuts.Where(g => g != null)

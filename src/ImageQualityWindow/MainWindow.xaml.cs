@@ -514,7 +514,7 @@ namespace ImageQualityWindow
                         filepath = sf.FileName;
                         Splasher.Show(typeof(WaitWindow));
                         Splasher.Status = LangStrResource.ModeBase.GetLangStrEx("开始导出", "img_StartExport");
-                        if (imageEngineCollect == null || !ImageQualityValueHelper.ImageLuminanceIllegal(imageEngineCollect))
+                        if (imageEngineCollect == null || !ImageQualityValueHelper.ImageLuminanceLegal(imageEngineCollect))
                         {
                             NovaMessageBox.Show(LangStrResource.ModeBase.GetLangStrEx("画质引擎亮度或者色域的亮度存在非法值，请检查。", "ColorNumberLightErr"), NovaMessageBoxImage.Warning);
                             return;

@@ -80,7 +80,7 @@ namespace ImageQuality.Tests
         [Fact]
         public void LegalLuminancesPass()
         {
-            Assert.True(ImageQualityValueHelper.ImageLuminanceIllegal(LegalInfo()));
+            Assert.True(ImageQualityValueHelper.ImageLuminanceLegal(LegalInfo()));
         }
 
         [Theory]
@@ -94,8 +94,8 @@ namespace ImageQuality.Tests
             ImageEngineCollectInfo inBrightness = LegalInfo();
             inBrightness.LEDBrightInfo.Brightness = lum;
 
-            Assert.False(ImageQualityValueHelper.ImageLuminanceIllegal(inGamut));
-            Assert.False(ImageQualityValueHelper.ImageLuminanceIllegal(inBrightness));
+            Assert.False(ImageQualityValueHelper.ImageLuminanceLegal(inGamut));
+            Assert.False(ImageQualityValueHelper.ImageLuminanceLegal(inBrightness));
         }
     }
 }
