@@ -389,9 +389,8 @@ namespace ImageQualityWindow
                     IsCheck = true,
                 });
                 imageQualityLeft_VM.CollectModels = collectModels;
-                ImageQualityLeft_VM imageModel = (ImageQualityLeft_VM)(leftImageQuality.DataContext);
-                imageModel.SelectCollectModel = imageModel.CollectModels[0];
-                imageModel.Init();
+                imageQualityLeft_VM.SelectCollectModel = imageQualityLeft_VM.CollectModels[0];
+                imageQualityLeft_VM.Init();
             }
         }
 
@@ -412,9 +411,8 @@ namespace ImageQualityWindow
                     IsCheck = true,
                 });
                 imageQualityLeft_VM.CollectModels = collectModels;
-                ImageQualityLeft_VM imageModel = (ImageQualityLeft_VM)(leftImageQuality.DataContext);
-                imageModel.SelectCollectModel = imageModel.CollectModels[0];
-                imageModel.Init();
+                imageQualityLeft_VM.SelectCollectModel = imageQualityLeft_VM.CollectModels[0];
+                imageQualityLeft_VM.Init();
             }
         }
         private void btnImport_Click(object sender, RoutedEventArgs e)
@@ -440,10 +438,10 @@ namespace ImageQualityWindow
                             && preciseGrayscale.RGrayCoefData.Length > 0)
                         {
                             imageInfo.FineGrayInfo = new LEDFineGrayInfo();
-                            imageInfo.FineGrayInfo.RGrayCoeffs = preciseGrayscale?.RGrayCoefData;
-                            imageInfo.FineGrayInfo.GGrayCoeffs = preciseGrayscale?.GGrayCoefData;
-                            imageInfo.FineGrayInfo.BGrayCoeffs = preciseGrayscale?.BGrayCoefData;
-                            imageInfo.FineGrayInfo.Magnitudes = preciseGrayscale?.Magnitude;
+                            imageInfo.FineGrayInfo.RGrayCoeffs = preciseGrayscale.RGrayCoefData;
+                            imageInfo.FineGrayInfo.GGrayCoeffs = preciseGrayscale.GGrayCoefData;
+                            imageInfo.FineGrayInfo.BGrayCoeffs = preciseGrayscale.BGrayCoefData;
+                            imageInfo.FineGrayInfo.Magnitudes = preciseGrayscale.Magnitude;
                         }
                         if (preciseGrayscale.LEDColorGamnut != null)
                         {
@@ -467,18 +465,18 @@ namespace ImageQualityWindow
                         }
                         ImageQualityLeft_VM_exe left = (ImageQualityLeft_VM_exe)leftImageQuality.DataContext;
                         if (imageInfo.ColorGamutInfo != null)
-                            ((ImageQualityRight_VM)((ImageQualityLeft_VM)left).SelectCollectModel.UserControl.DataContext).ReturnResurt(new ColorGamutCollect(), imageInfo, "");
+                            ((ImageQualityRight_VM)left.SelectCollectModel.UserControl.DataContext).ReturnResurt(new ColorGamutCollect(), imageInfo, "");
                         if (imageInfo.LEDBrightInfo != null)
-                            ((ImageQualityRight_VM)((ImageQualityLeft_VM)left).SelectCollectModel.UserControl.DataContext).ReturnResurt(new BrightnessCollect(), imageInfo.LEDBrightInfo, "");
+                            ((ImageQualityRight_VM)left.SelectCollectModel.UserControl.DataContext).ReturnResurt(new BrightnessCollect(), imageInfo.LEDBrightInfo, "");
 
                         if (imageInfo.ColorGamutInfo != null && imageInfo.FineGrayInfo != null)
-                            ((ImageQualityLeft_VM)left).SelectCollectModel.IsComplete = true;
+                            left.SelectCollectModel.IsComplete = true;
                         else
-                            ((ImageQualityLeft_VM)left).SelectCollectModel.IsComplete = false;
+                            left.SelectCollectModel.IsComplete = false;
                         Nova.Base.SplashToWPF.Splasher.Close();
                         vm.imageEngineCollectInfo = imageInfo;
                         left.imageEngineCollectInfo = imageInfo;
-                        ((ImageQualityRight_VM)((ImageQualityLeft_VM)left).SelectCollectModel.UserControl.DataContext).InitHisCollect();
+                        ((ImageQualityRight_VM)left.SelectCollectModel.UserControl.DataContext).InitHisCollect();
                         NovaMessageBox.Show(LangStrResource.ModeBase.GetLangStrEx("导入成功", "Burn_ImportSuccess"), NovaMessageBoxImage.Information);
                     }
                     else
